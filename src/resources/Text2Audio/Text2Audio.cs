@@ -9,7 +9,7 @@ using SpeechLib;
 public class MainUI : Form
 {
 	private int textpnt = 10;
-	private int height = 20;
+	private int height = 23;
 	private int width = 80;
 	private int cvertical = 315;
 	public TextBox aText;
