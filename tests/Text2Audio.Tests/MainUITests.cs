@@ -149,4 +149,13 @@ public class MainUITests
 		Drive("One.", "Convert", "Save /proc/t2a.wav", "OK");
 		Assert.Equal(new string[] { "Save to a wave file", "" }, titles);
 	}
+
+	[Fact]
+	public void HelpDocumentStandsBesideTheProgramAndNamesTheButtons()
+	{
+		Assert.True(File.Exists("Text2Audio.exe"));
+		string help = File.ReadAllText("index.html");
+		foreach (string button in new string[] { "Browse", "Speak", "Convert", "Clear", "Help", "About", "Exit" })
+			Assert.Contains(button + ":", help);
+	}
 }
