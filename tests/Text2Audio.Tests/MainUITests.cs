@@ -11,6 +11,7 @@ public class MainUITests
 {
 	private List<string> titles = new List<string>();
 	private bool open;
+	private static readonly string[] Buttons = new string[] { "Browse", "Speak", "Convert", "Clear", "Help", "About", "Exit" };
 
 	public MainUITests()
 	{
@@ -77,8 +78,7 @@ public class MainUITests
 		Assert.Equal("Text2Audio", window.Text);
 		Assert.Equal(Environment.UserName + ", the text that will be converted goes here.", window.aText.Text);
 		Assert.NotNull(window.Icon);
-		Assert.Equal(new string[] { "Browse", "Speak", "Convert", "Clear", "Help", "About", "Exit" },
-			window.Controls.OfType<Button>().Select(b => b.Text));
+		Assert.Equal(Buttons, window.Controls.OfType<Button>().Select(b => b.Text));
 	}
 
 	[Fact]
@@ -155,7 +155,7 @@ public class MainUITests
 	{
 		Assert.True(File.Exists("Text2Audio.exe"));
 		string help = File.ReadAllText("index.html");
-		foreach (string button in new string[] { "Browse", "Speak", "Convert", "Clear", "Help", "About", "Exit" })
+		foreach (string button in Buttons)
 			Assert.Contains(button + ":", help);
 	}
 }
