@@ -10,6 +10,7 @@ using Xunit;
 public class MainUITests
 {
 	private List<string> titles = new List<string>();
+	private List<object> types = new List<object>();
 	private bool open;
 	private static readonly string[] Buttons = new string[] { "Browse", "Speak", "Convert", "Clear", "Help", "About", "Exit" };
 
@@ -20,7 +21,8 @@ public class MainUITests
 
 	// Starts the program through Main on a thread of its own; a timer then clicks, in turn,
 	// the button labelled by each step on the form on top (the window or its dialog),
-	// typing first the file name that may follow the label; the titles of the dialogs met are kept.
+	// typing first the file name that may follow the label; the titles of the dialogs met
+	// and the file types their dialogs offer are kept.
 	private MainUI Drive(string text, params string[] steps)
 	{
 		MainUI window = null;
@@ -58,6 +60,8 @@ public class MainUITests
 				left.Dequeue();
 				if (top != window)
 					titles.Add(top.Text);
+				types.AddRange(top.Controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)
+					&& c.DropDownStyle == ComboBoxStyle.DropDownList).SelectMany(c => c.Items.Cast<object>()));
 				if (step.Length > 1)
 					top.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = step[1];
 				top.BeginInvoke(new MethodInvoker(button.PerformClick));
@@ -82,12 +86,13 @@ public class MainUITests
 	}
 
 	[Fact]
-	public void BrowseLoadsTheChosenFileAndCancelLeavesTheText()
+	public void BrowseOffersTextFilesLoadsTheChosenOneAndCancelLeavesTheText()
 	{
 		string file = Path.Combine(Path.GetTempPath(), "t2a-browse.txt");
 		File.WriteAllText(file, "Loaded \"text\"\nover two lines.");
 		Assert.Equal("Loaded \"text\"\nover two lines.", Drive(null, "Browse", "Open " + file).aText.Text);
 		Assert.Equal("kept", Drive("kept", "Browse", "Cancel").aText.Text);
+		Assert.Equal(new object[] { "Text files (*.txt)", "Text files (*.txt)" }, types);
 	}
 
 	[Fact]

@@ -115,7 +115,7 @@ public class MainUI : Form
 			FileDialog.CheckPathExists = true;
 			FileDialog.DefaultExt = "txt";
 			FileDialog.DereferenceLinks = true;
-			FileDialog.Filter = "Text files (*.txt)|*.txt|RTF files (*.rtf)|*.rtf|Word Documents (*.doc)|*.doc|Works 6 and 7 (*.wps)|*.wps|Windows Write (*.wri)|*.wri|WordPerfect document (*.wpd)|*.wpd";
+			FileDialog.Filter = "Text files (*.txt)|*.txt";
 			FileDialog.Multiselect = false;
 			FileDialog.RestoreDirectory = true;
 			FileDialog.ShowHelp = true;
@@ -243,6 +243,7 @@ public class MainUI : Form
 // Sole purpose is to store main method
 public class Text2Audio
 {	
+	[STAThread]
 	public static void Main(string[] args)
 	{
 		// Instantiate MainUI
