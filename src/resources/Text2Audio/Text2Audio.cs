@@ -13,7 +13,7 @@ public class MainUI : Form
 	private int width = 80;
 	private int cvertical = 315;
 	public TextBox aText;
-	string uName = Environment.UserName.ToString();
+	string uName = Environment.UserName;
 	private StreamReader sr;
 
 	// Displays GUI
@@ -125,7 +125,6 @@ public class MainUI : Form
 
 			if (FileDialog.ShowDialog() == DialogResult.OK)
 			{
-				string fileName = FileDialog.FileName;
 				sr = new StreamReader(FileDialog.OpenFile());
 				aText.Text = sr.ReadToEnd();
 			}
@@ -168,10 +167,9 @@ public class MainUI : Form
 
 			if (FileDialog.ShowDialog() == DialogResult.OK)
 			{
-				SpeechStreamFileMode SSFMCreateForWrite = SpeechStreamFileMode.SSFMCreateForWrite;
 				SpFileStream MyStream = new SpFileStreamClass();
 
-				MyStream.Open(FileDialog.FileName, SSFMCreateForWrite, false);
+				MyStream.Open(FileDialog.FileName, SpeechStreamFileMode.SSFMCreateForWrite, false);
 				Voice.AudioOutputStream = MyStream;
 				Voice.Speak(aText.Text, SpFlags);
 				Voice.WaitUntilDone(Timeout.Infinite);
@@ -207,7 +205,7 @@ public class MainUI : Form
 	private void About_Click(Object sender, EventArgs e)
 	{
 		string name;
-		string machineName = Environment.MachineName.ToString();
+		string machineName = Environment.MachineName;
 	
 		name = Environment.OSVersion.ToString();
 
