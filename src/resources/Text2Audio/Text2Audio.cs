@@ -33,7 +33,7 @@ public class MainUI : Form
 
 		// Instantiate buttons	
 		Button aBrowse = new Button();
-		Button Speak = new Button();
+		Button aSpeak = new Button();
 		Button aConvert = new Button();
 		Button aClear = new Button();
 		Button aHelp = new Button();
@@ -45,7 +45,7 @@ public class MainUI : Form
 		aText.WordWrap = true;
 		aText.Text = uName + ", the text that will be converted goes here.";
 		aBrowse.Text = "Browse";
-		Speak.Text = "Speak";
+		aSpeak.Text = "Speak";
 		aConvert.Text = "Convert";
 		aClear.Text = "Clear";
 		aHelp.Text = "Help";
@@ -55,7 +55,7 @@ public class MainUI : Form
 		// Set size of buttons
 		aText.Size = new System.Drawing.Size(560, 300);
 		aBrowse.Size = new System.Drawing.Size(width, height);
-		Speak.Size = new System.Drawing.Size(width, height);
+		aSpeak.Size = new System.Drawing.Size(width, height);
 		aConvert.Size = new System.Drawing.Size(width, height);
 		aClear.Size = new System.Drawing.Size(width, height);
 		aHelp.Size = new System.Drawing.Size(width, height);
@@ -65,7 +65,7 @@ public class MainUI : Form
 		// Set tab index
 		aText.TabIndex = 0;
 		aBrowse.TabIndex = 1;
-		Speak.TabIndex = 2;
+		aSpeak.TabIndex = 2;
 		aConvert.TabIndex = 3;
 		aClear.TabIndex = 4;
 		aHelp.TabIndex = 5;
@@ -75,7 +75,7 @@ public class MainUI : Form
 		// Add buttons to control collection
 		Controls.Add(aText);
 		Controls.Add(aBrowse);
-		Controls.Add(Speak);
+		Controls.Add(aSpeak);
 		Controls.Add(aConvert);
 		Controls.Add(aClear);
 		Controls.Add(aHelp);
@@ -85,7 +85,7 @@ public class MainUI : Form
 		// Position buttons		
 		aText.Location = new System.Drawing.Point(textpnt, textpnt);
 		aBrowse.Location = new System.Drawing.Point(10, cvertical);
-		Speak.Location = new System.Drawing.Point(90, cvertical);
+		aSpeak.Location = new System.Drawing.Point(90, cvertical);
 		aConvert.Location = new System.Drawing.Point(170, cvertical);
 		aClear.Location = new System.Drawing.Point(250, cvertical);
 		aHelp.Location = new System.Drawing.Point(330, cvertical);
@@ -94,7 +94,7 @@ public class MainUI : Form
 
 		// Add button event handlers
 		aBrowse.Click += new EventHandler(this.Browse_Click);
-		Speak.Click += new EventHandler(this.Speak_Click);
+		aSpeak.Click += new EventHandler(this.Speak_Click);
 		aConvert.Click += new EventHandler(this.Convert_Click);
 		aClear.Click += new EventHandler(this.Clear_Click);
 		aHelp.Click += new EventHandler(this.Help_Click);
